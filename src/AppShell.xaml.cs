@@ -1,0 +1,14 @@
+using Microsoft.Maui.Controls.Xaml;
+
+namespace AwesomeTVFree2
+{
+    [XamlFilePathAttribute("AppShell.xaml")]
+    public partial class AppShell : Microsoft.Maui.Controls.Shell
+    {
+        public AppShell()
+        {
+            // Builds the shell with its single MainPage content and hidden navigation bar.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System.IO;
+using System.Net.Http.Json;
+using AwesomeTVFree2.Models;
+using Microsoft.Maui.Storage;
+
+namespace AwesomeTVFree2.Services;
+
+public class AuthService
+{
+    public async Task<string> GetId()
+    {
+        var AndroidId = Android.Provider.Settings.Secure.GetString(Platform.CurrentActivity.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
+        return AndroidId;
+    }
+    
+    public async Task<LoginReturnModel> Login(string email,string password, HttpClient client)
+    {
+        var UniqueId = await GetId();
+        var loginModel = new LoginModel
+        {
+            Email = email,
+            Password = password,
+            DeviceHardwareId = UniqueId
+        };
+        var response = await client.PostAsJsonAsync("https://account.tvaccounts.example/login",loginModel);
+        if (response.IsSuccessStatusCode)
+        {
+            var content = await response.Content.ReadAsStringAsync();
+            var result = System.Text.Json.JsonSerializer.Deserialize<LoginReturnModel>(content);
+            return result;
+        }
+        else return new LoginReturnModel{Success = false, Message = "Error calling login server, try again shortly."};
+    }
+
+    public async Task<bool> VersionCheck(HttpClient client)
+    {
+        var response = await client.GetAsync("https://account.tvaccounts.example/version");
+        if (response.IsSuccessStatusCode)
+        {
+            var content = await response.Content.ReadAsStringAsync();
+            int remoteVersion = 0;
+
+            if (int.TryParse(content, out remoteVersion))
+            {
+                if (remoteVersion > VersionStoreService.Version) return true;
+                else return false;
+            }
+            else return false;
+        }
+        else return false;
+    }
+
+    public async Task DownloadUpdate(HttpClient client)
+    {
+        var url = new Uri("https://account.tvaccounts.example/");
+        var response = await client.GetAsync(url);
+        if (response?.StatusCode is System.Net.HttpStatusCode.OK)
+        {
+            var bytes = ReadFully(response.Content.ReadAsStream());
+            var documents = FileSystem.AppDataDirectory; 
+            var filePath = Path.Combine(documents, "com.evronia.awesometvfree2.apk");
+            File.WriteAllBytes(filePath, bytes);
+        }
+    }
+
+    public async Task PerformUpdate()
+    {
+        var documents = FileSystem.AppDataDirectory; 
+        var filePath = Path.Combine(documents, "com.evronia.awesometvfree2.apk");
+        apkInstallHelper.InstallAPK(filePath);
+    }
+    
+    private byte[] ReadFully(Stream input)
+    {        
+        byte[] buffer = new byte[16 * 1024]; 
+        using (MemoryStream ms = new MemoryStream()) 
+        { 
+            int read; 
+            while ((read = input.Read(buffer, 0, buffer.Length))>0)
+            {
+                ms.Write(buffer, 0, read);
+            } 
+            return ms.ToArray(); 
+        }
+    }
+}
