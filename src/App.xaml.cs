@@ -2,7 +2,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace AwesomeTVFree2
 {
-    [XamlFilePathAttribute("App.xaml")]
     public partial class App : Microsoft.Maui.Controls.Application
 	{
 		public App()

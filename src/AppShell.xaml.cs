@@ -2,7 +2,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace AwesomeTVFree2
 {
-    [XamlFilePathAttribute("AppShell.xaml")]
     public partial class AppShell : Microsoft.Maui.Controls.Shell
     {
         public AppShell()

@@ -10,7 +10,6 @@ using CommunityToolkit.Maui.Views;
 
 namespace AwesomeTVFree2
 {
-	[XamlFilePath("MainPage.xaml")]
 	public partial class MainPage : ContentPage, IPageKeyDown
 	{
 		private sealed partial class bz
