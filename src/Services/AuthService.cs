@@ -7,6 +7,11 @@ namespace AwesomeTVFree2.Services;
 
 public class AuthService
 {
+    /// <summary>
+    /// The account and content server; its stand-in's address in the host and tests.
+    /// </summary>
+    public static string ServerUrl = "https://account.tvaccounts.example/";
+
     public async Task<string> GetId()
     {
         var AndroidId = Android.Provider.Settings.Secure.GetString(Platform.CurrentActivity.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
@@ -22,7 +27,7 @@ public class AuthService
             Password = password,
             DeviceHardwareId = UniqueId
         };
-        var response = await client.PostAsJsonAsync("https://account.tvaccounts.example/login",loginModel);
+        var response = await client.PostAsJsonAsync(ServerUrl + "login",loginModel);
         if (response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
@@ -34,7 +39,7 @@ public class AuthService
 
     public async Task<bool> VersionCheck(HttpClient client)
     {
-        var response = await client.GetAsync("https://account.tvaccounts.example/version");
+        var response = await client.GetAsync(ServerUrl + "version");
         if (response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
@@ -52,7 +57,7 @@ public class AuthService
 
     public async Task DownloadUpdate(HttpClient client)
     {
-        var url = new Uri("https://account.tvaccounts.example/");
+        var url = new Uri(ServerUrl);
         var response = await client.GetAsync(url);
         if (response?.StatusCode is System.Net.HttpStatusCode.OK)
         {

@@ -1,0 +1,7 @@
+namespace AwesomeTVFree2.Models
+{
+    public class Group
+    {
+        public string Name { get; set; }
+    }
+}
