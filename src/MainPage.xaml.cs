@@ -31,6 +31,11 @@ public partial class MainPage : ContentPage, IPageKeyDown
         GroupsList.SelectedItem = null;
     }
 
+    private void OpenClicked(object sender, EventArgs e)
+    {
+        _vm.ShowUI = true;
+    }
+
     private void ContentPage_Unloaded(object sender, EventArgs e)
     {
         mediaElement.Stop();
