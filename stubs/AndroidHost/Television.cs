@@ -9,7 +9,9 @@ using AwesomeTVFree2;
 using AwesomeTVFree2.Services;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Input;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
+using Microsoft.Maui.Animations;
 using Microsoft.Maui.Controls;
 
 namespace AndroidHost;
@@ -31,10 +33,12 @@ public class Television
         new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
         Activity.PerformCreate(null);
         Page = Shell.Current.CurrentPage;
+        animations = Page.Window.Handler.MauiContext.Services.GetRequiredService<IAnimationManager>();
         Settle();
     }
 
     public Page Page { get; }
+    readonly IAnimationManager animations;
 
     // Runs one typed command and returns the screen once the page has settled.
     public string Do(string command)
@@ -55,12 +59,12 @@ public class Television
     }
 
     // Runs the app's work until nothing is posted for a while, no command of the page's view
-    // model runs and no HTTP request is under way.
+    // model runs, no HTTP request is under way and no animation moves.
     public void Settle()
     {
         do Looper.MainLooper.RunUntilIdle(TimeSpan.FromMilliseconds(200));
-        while (requests > 0 || Page.BindingContext.GetType().GetProperties().Select(p => p.GetValue(Page.BindingContext))
-            .OfType<IAsyncRelayCommand>().Any(c => c.IsRunning));
+        while (requests > 0 || animations.Ticker.IsRunning || Page.BindingContext.GetType().GetProperties()
+            .Select(p => p.GetValue(Page.BindingContext)).OfType<IAsyncRelayCommand>().Any(c => c.IsRunning));
     }
 
     static int requests;
