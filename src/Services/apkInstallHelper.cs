@@ -12,6 +12,7 @@ namespace AwesomeTVFree2.Services;
 public static class apkInstallHelper
 {
     const int RequestCode = 200;
+    static string pendingFilepath;
 
     public static void InstallAPK(string filepath)
     {
@@ -19,10 +20,21 @@ public static class apkInstallHelper
         {
             var intent = new Intent(Android.Provider.Settings.ActionManageUnknownAppSources);
             intent.SetData(Android.Net.Uri.Parse("package:" + Platform.CurrentActivity.PackageName));
+            pendingFilepath = filepath;
             Platform.CurrentActivity.StartActivityForResult(intent, RequestCode);
+            return;
         }
 
         installApk(filepath);
+    }
+
+    /// <summary>
+    /// Installs the waiting APK once the user is back from the settings screen and allowed it.
+    /// </summary>
+    public static void OnActivityResult(int requestCode)
+    {
+        if (requestCode == RequestCode && Platform.CurrentActivity.PackageManager.CanRequestPackageInstalls())
+            installApk(pendingFilepath);
     }
 
     static void installApk(string filepath)

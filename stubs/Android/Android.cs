@@ -11,6 +11,7 @@ namespace Android
         public static string Id = "a1b2c3d4e5f60718";
         public static string DataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AwesomeTVFree2");
         public static bool InstallsAllowed;
+        public static bool UserAllowsInstalls = true;
         public static readonly List<Intent> Started = new();
 
         internal static void Start(Intent intent)
@@ -18,7 +19,7 @@ namespace Android
             Started.Add(intent);
             Util.Log.Info("ActivityManager", $"START {intent.Action} {intent.Data}");
             if (intent.Action == Provider.Settings.ActionManageUnknownAppSources)
-                InstallsAllowed = true; // the user allows installs on the settings screen
+                InstallsAllowed = UserAllowsInstalls; // the user's answer on the settings screen
             else if (intent.Type == "application/vnd.android.package-archive")
                 Util.Log.Info("PackageInstaller", $"installing {intent.Data.LocalPath} ({new FileInfo(intent.Data.LocalPath).Length} bytes)");
         }
@@ -139,6 +140,8 @@ namespace Android.App
         public string Theme { get; set; }
     }
 
+    public enum Result { Ok = -1, Canceled = 0 }
+
     public class Application : Context
     {
         public virtual void OnCreate() { }
@@ -158,7 +161,14 @@ namespace Android.App
 
         protected virtual void OnCreate(OS.Bundle savedInstanceState) { }
         public virtual bool OnKeyDown(Views.Keycode keyCode, Views.KeyEvent e) => false;
-        public void StartActivityForResult(Intent intent, int requestCode) => StartActivity(intent);
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+
+        // The user comes back from the started screen, which gives no result.
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            StartActivity(intent);
+            OS.Looper.MainLooper.Post(_ => OnActivityResult(requestCode, Result.Canceled, null), null);
+        }
         protected virtual void OnDestroy() { }
 
         public void Finish()

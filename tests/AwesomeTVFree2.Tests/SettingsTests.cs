@@ -36,6 +36,11 @@ public class SettingsTests : TvTest
         Assert.Equal(Path.Combine(AndroidDevice.DataDir, "com.evronia.awesometvfree2.apk"), apk);
         Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", "app.apk")), File.ReadAllBytes(apk));
 
+        AndroidDevice.Started.Clear();
+        AndroidDevice.InstallsAllowed = AndroidDevice.UserAllowsInstalls = false;
+        Run(new Television(Server), "center", "right", "right", "center");
+        Assert.Equal(["android.settings.MANAGE_UNKNOWN_APP_SOURCES"], AndroidDevice.Started.Select(i => i.Action));
+
         VersionStoreService.Version = 9;
         var screen = Run(new Television(Server), "center", "right", "right");
         Assert.DoesNotContain("(Update)", screen);

@@ -20,6 +20,7 @@ public abstract class TvTest
     {
         AndroidDevice.DataDir = Directory.CreateTempSubdirectory().FullName;
         AndroidDevice.InstallsAllowed = false;
+        AndroidDevice.UserAllowsInstalls = true;
         AndroidDevice.Started.Clear();
         VersionStoreService.Version = 8;
     }

@@ -1,5 +1,7 @@
 using Android.App;
+using Android.Content;
 using Android.Views;
+using AwesomeTVFree2.Services;
 
 namespace AwesomeTVFree2;
 
@@ -14,5 +16,11 @@ public class MainActivity : MauiAppCompatActivity
         if (Shell.Current?.CurrentPage is IPageKeyDown page && page.OnPageKeyDown(keyCode, e))
             return true;
         return base.OnKeyDown(keyCode, e);
+    }
+
+    protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+    {
+        base.OnActivityResult(requestCode, resultCode, data);
+        apkInstallHelper.OnActivityResult(requestCode);
     }
 }
