@@ -13,7 +13,7 @@ namespace AwesomeTVFree2.Models
         /// The date attribute must hold digits only, or XmlSerializer fails to read the whole
         /// guide.
         /// </summary>
-        [XmlAttribute(AttributeName = "date")] public int Date { get; set; }
+        [XmlAttribute(AttributeName = "date")] public long Date { get; set; }
 
         [XmlText] public string Text { get; set; }
     }
