@@ -249,7 +249,7 @@ public partial class MainPage : ContentPage, IPageKeyDown
         {
             GoToNextLast5(true);
         }
-        else
+        else if (_vm.FavoritesShowing)
         {
             GoToNextFavorite(right: true);
         }
@@ -267,7 +267,7 @@ public partial class MainPage : ContentPage, IPageKeyDown
                 _vm.CurrentlyInFocus = CurrentFocus.Groups;
                 ChannelsList.SelectedItem = null;
                 var index = _vm.GroupList.IndexOf(_vm.GroupList.Where(g => g.Name == _vm.LastSelectedGroup?.Name).FirstOrDefault());
-                GroupsList.SelectedItem = _vm.GroupList[index];
+                GroupsList.SelectedItem = index == -1 ? _vm.GroupList.FirstOrDefault() : _vm.GroupList[index];
             }
             else if (_vm.CurrentlyInFocus == CurrentFocus.Groups)
             {
@@ -558,11 +558,13 @@ public partial class MainPage : ContentPage, IPageKeyDown
     {
         var channelsAsList = _vm.Last5PlayedChannels.ToList();
         var index = channelsAsList.IndexOf(_vm.Last5Selected);
+        if (channelsAsList.Count == 0)
+            return;
 
         if(index == channelsAsList.Count - 1 && right == true)
         {
             index = 0;
-        } else if(index == 0 && right == false)
+        } else if(index <= 0 && right == false)
         {
             index = channelsAsList.Count - 1;
         } else
@@ -579,12 +581,14 @@ public partial class MainPage : ContentPage, IPageKeyDown
     {
         var channelsAsList = _vm.FavoriteChannels.ToList();
         var index = channelsAsList.IndexOf(_vm.FavoriteSelected);
+        if (channelsAsList.Count == 0)
+            return;
 
         if (index == channelsAsList.Count - 1 && right == true)
         {
             index = 0;
         }
-        else if (index == 0 && right == false)
+        else if (index <= 0 && right == false)
         {
             index = channelsAsList.Count - 1;
         }
