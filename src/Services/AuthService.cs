@@ -14,25 +14,22 @@ public class AuthService
 
     public async Task<string> GetId()
     {
-        var AndroidId = Android.Provider.Settings.Secure.GetString(Platform.CurrentActivity.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
-        return AndroidId;
+        return Android.Provider.Settings.Secure.GetString(Platform.CurrentActivity.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
     }
     
     public async Task<LoginReturnModel> Login(string email,string password, HttpClient client)
     {
-        var UniqueId = await GetId();
         var loginModel = new LoginModel
         {
             Email = email,
             Password = password,
-            DeviceHardwareId = UniqueId
+            DeviceHardwareId = await GetId()
         };
         var response = await client.PostAsJsonAsync(ServerUrl + "login",loginModel);
         if (response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
-            var result = System.Text.Json.JsonSerializer.Deserialize<LoginReturnModel>(content);
-            return result;
+            return System.Text.Json.JsonSerializer.Deserialize<LoginReturnModel>(content);
         }
         else return new LoginReturnModel{Success = false, Message = "Error calling login server, try again shortly."};
     }
@@ -43,9 +40,7 @@ public class AuthService
         if (response.IsSuccessStatusCode)
         {
             var content = await response.Content.ReadAsStringAsync();
-            int remoteVersion = 0;
-
-            if (int.TryParse(content, out remoteVersion))
+            if (int.TryParse(content, out var remoteVersion))
             {
                 if (remoteVersion > VersionStoreService.Version) return true;
                 else return false;
@@ -57,21 +52,18 @@ public class AuthService
 
     public async Task DownloadUpdate(HttpClient client)
     {
-        var url = new Uri(ServerUrl);
-        var response = await client.GetAsync(url);
+        var response = await client.GetAsync(new Uri(ServerUrl));
         if (response?.StatusCode is System.Net.HttpStatusCode.OK)
         {
             var bytes = ReadFully(response.Content.ReadAsStream());
-            var documents = FileSystem.AppDataDirectory; 
-            var filePath = Path.Combine(documents, "com.evronia.awesometvfree2.apk");
+            var filePath = Path.Combine(FileSystem.AppDataDirectory, "com.evronia.awesometvfree2.apk");
             File.WriteAllBytes(filePath, bytes);
         }
     }
 
     public async Task PerformUpdate()
     {
-        var documents = FileSystem.AppDataDirectory; 
-        var filePath = Path.Combine(documents, "com.evronia.awesometvfree2.apk");
+        var filePath = Path.Combine(FileSystem.AppDataDirectory, "com.evronia.awesometvfree2.apk");
         apkInstallHelper.InstallAPK(filePath);
     }
     
