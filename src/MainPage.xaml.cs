@@ -483,7 +483,7 @@ public partial class MainPage : ContentPage, IPageKeyDown
 
     private async Task Notify(string message)
     {
-        await NotificationLabel.FadeTo(1, 000);
+        await NotificationLabel.FadeTo(1, 0);
         _vm.NotificationText = message;
         await Task.Delay(3000);
         await NotificationLabel.FadeTo(0, 250);
