@@ -15,7 +15,7 @@ namespace AwesomeTVFree2
         {
             // AtvWindow, not a plain Window, so the app quits whenever the window is deactivated,
             // backgrounded or stopped.
-            return new AtvWindow(new AppShell());  // ← NIE new Window
+            return new AtvWindow(new AppShell());
         }
     }
 }
